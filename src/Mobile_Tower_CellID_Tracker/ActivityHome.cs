@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;
-using CDRLib.Android;
 using Mobile_Tower_Cell_ID_Info;
 using System;
 using System.IO;

@@ -10,17 +10,17 @@ namespace Mobile_Tower_CellID_Tracker
     {
         public static TelephonyManager TM;
         public static IExecutor MainExecutor;
-        public static Func<IList<CellInfo>> GetAllCellInfo;
+        public static Func<IList<Android.Telephony.CellInfo>> GetAllCellInfo;
 
         /// <summary>
         /// Default reads the telephony cache directly.
         /// </summary>
-        public static IList<CellInfo> Default() => TM.AllCellInfo;
+        public static IList<Android.Telephony.CellInfo> Default() => TM.AllCellInfo;
         /// <summary>
         /// The update is asynchronous, so this returns the list stored by the previous callback:
         /// null until the first one arrives, then one request behind.
         /// </summary>
-        public static IList<CellInfo> QAndAbove()
+        public static IList<Android.Telephony.CellInfo> QAndAbove()
         {
             TM.RequestCellInfoUpdate(MainExecutor, new MyCellInfoCallback());
             return MyCellInfoCallback.AllCellInfo;
@@ -46,12 +46,12 @@ namespace Mobile_Tower_CellID_Tracker
 
     public class MyCellInfoCallback : TelephonyManager.CellInfoCallback
     {
-        public static IList<CellInfo> AllCellInfo;
+        public static IList<Android.Telephony.CellInfo> AllCellInfo;
 
         /// <summary>
         /// Only the latest list is kept, in a static field shared with QAndAbove.
         /// </summary>
-        public override void OnCellInfo(IList<CellInfo> info)
+        public override void OnCellInfo(IList<Android.Telephony.CellInfo> info)
         {
             AllCellInfo = info;
         }

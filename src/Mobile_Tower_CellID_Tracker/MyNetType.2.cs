@@ -217,5 +217,30 @@ namespace Mobile_Tower_CellID_Tracker
 				return Android.Text.Html.FromHtml(s);
 			}
         }
+
+		/// <summary>
+		/// Called after the document picker: on Result.Ok writes content to the picked document
+		/// and says so; a cancelled pick writes nothing, and a failed write is shown in a dialog.
+		/// </summary>
+		public static void SaveFile(Android.App.Activity activity, Android.App.Result resultCode, Android.Content.Intent data, string content, string fileName)
+		{
+			if (resultCode != Android.App.Result.Ok)
+			{
+				return;
+			}
+
+			try
+			{
+				using (var writer = new System.IO.StreamWriter(activity.ContentResolver.OpenOutputStream(data.Data)))
+				{
+					writer.Write(content);
+				}
+				MessageTools.ShowToastLong(activity, $"Saved '{fileName}'.");
+			}
+			catch (Exception ex)
+			{
+				MessageTools.ShowInfo(activity, $"Unable to save '{fileName}'. {ex.Message}");
+			}
+		}
 	}
 }

@@ -28,7 +28,7 @@ namespace CDRLib.Shared
         /// <summary>
         /// Unlike Name, this has no -1 guard, so -1 throws here.
         /// </summary>
-        public static string CircleNameAndroid(int circle)
+        public static string CircleNameAndroid(this int circle)
         {
             return CirclesAndroid[circle];
         }

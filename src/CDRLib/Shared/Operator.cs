@@ -30,7 +30,7 @@ namespace CDRLib.Shared
         /// <summary>
         /// There is no -1 guard here, unlike Name.
         /// </summary>
-        public static string OperatorNameAndroid(int @operator)
+        public static string OperatorNameAndroid(this int @operator)
         {
             return OperatorsAndroid[@operator];
         }
