@@ -64,9 +64,8 @@ namespace Mobile_Tower_CellID_Tracker
         {
             if (requestCode == ASK_PERMISSIONS)
             {
-                // All is true on an empty array, so an empty grantResults also leads to
-                // Initialize.
-                if (grantResults.All(p => p == Permission.Granted))
+                // An interrupted request returns an empty grantResults, which counts as a refusal.
+                if (grantResults.Length > 0 && grantResults.All(p => p == Permission.Granted))
                 {
                     Initialize();
                 }

@@ -81,10 +81,17 @@ namespace Mobile_Tower_CellID_Tracker
 
             DisplayHeader();
 
-            // The polling thread runs for the whole life of the activity and only watches Route.
+            // The polling thread runs for the whole life of the activity, until OnDestroy at the
+            // latest, and only watches Route.
             // Start and Pause toggle that flag rather than creating threads.
             Thread = new Thread(RouteThread);
             Thread.Start();
+        }
+
+        protected override void OnDestroy()
+        {
+            Thread.Abort();
+            base.OnDestroy();
         }
 
         #endregion Overrides

@@ -72,8 +72,8 @@ namespace Mobile_Tower_CellID_Tracker
         }
 
         /// <summary>
-        /// Runs until aborted from OnBackPressed; the empty catch absorbs the abort. It polls once
-        /// a second while tracking and checks the flag every 250 ms otherwise.
+        /// Runs until aborted from OnBackPressed or OnDestroy; the empty catch absorbs the abort. It
+        /// polls once a second while tracking and checks the flag every 250 ms otherwise.
         /// </summary>
         void TrackThread()
         {
@@ -99,6 +99,10 @@ namespace Mobile_Tower_CellID_Tracker
 
         void TrackFunction()
         {
+            // A poll queued just before Stop does nothing.
+            if (Track == false)
+                return;
+
             // Only the first reported cell is examined.
             if (Util.GetCellInfos(out List<CellInfoEx> cis) == true)
             {
@@ -224,7 +228,8 @@ namespace Mobile_Tower_CellID_Tracker
             }
             else
             {
-                // Clearing the flag first stops the worker from queueing further polls.
+                // Clearing the flag first stops the worker from queueing further polls, and a poll
+                // already queued does nothing.
                 Track = false;
 
                 for (int i = 0; i < Records.Count; i++)
@@ -276,6 +281,14 @@ namespace Mobile_Tower_CellID_Tracker
                     Records[i].Match = false;
                     Records[i].TextView.SetTextColor(Global.DefaultColor);
                 }
+        }
+
+        protected override void OnDestroy()
+        {
+            // However the screen ends, the worker stops and the player, with any alarm, is released.
+            thread.Abort();
+            Player.Release();
+            base.OnDestroy();
         }
 
         public override void OnBackPressed()

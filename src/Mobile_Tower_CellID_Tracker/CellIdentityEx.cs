@@ -129,7 +129,7 @@ namespace Mobile_Tower_CellID_Tracker
 
         public override int GetHashCode()
         {
-            return Cgi.GetHashCode();
+            return Cgi?.GetHashCode() ?? 0;
         }
     }
 

@@ -41,6 +41,8 @@ namespace Android.App
 
         protected internal virtual void OnStart() { }
 
+        protected internal virtual void OnDestroy() { }
+
         protected internal virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }

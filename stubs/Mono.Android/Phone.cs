@@ -91,6 +91,7 @@ namespace StandIn
                 return;
             Dialogs.RemoveAll(d => d.Owner == activity);
             Print("screen closes: " + Title(activity));
+            activity.OnDestroy();
             if (Screens.Count == 0)
                 Print("app closed");
             else if (wasTop)

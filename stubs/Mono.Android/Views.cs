@@ -164,5 +164,12 @@ namespace Android.Media
             IsPlaying = false;
             Phone.Print("alarm stops");
         }
+
+        /// <summary>Releasing stops a playing alarm.</summary>
+        public void Release()
+        {
+            if (IsPlaying)
+                Pause();
+        }
     }
 }

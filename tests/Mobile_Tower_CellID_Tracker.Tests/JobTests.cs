@@ -40,6 +40,11 @@ namespace Mobile_Tower_CellID_Tracker.Tests
             Assert.Contains("toast: Allow required permissions and try again.", Phone.Log);
             Assert.Empty(Phone.Screens);
 
+            // An interrupted request answers with empty arrays: a refusal, not a grant.
+            Run("launch");
+            Phone.Top.OnRequestPermissionsResult(1, new string[0], new Android.Content.PM.Permission[0]);
+            Assert.Empty(Phone.Screens);
+
             Run("gps off", "launch", "allow");
             Assert.Contains("buttonSpot: Spot Cell ID [disabled]", Screen);
             Assert.Contains("dialog: Error / Enable location and try again. [OK]", Screen);

@@ -30,6 +30,8 @@ namespace Mobile_Tower_CellID_Tracker.Tests
             var cell = new CellInfoEx(404, 10, 1234, 70000, 20, MyNetType._2G);
             Assert.True(cell.Equals(new CellInfoEx(404, 10, 1234, 4464, 31, MyNetType._2G)));
             Assert.False(cell.Equals(new CellInfoEx(404, 10, 1234, 4465, 20, MyNetType._2G)));
+            // A 5G cell with no format has no Cgi, yet hashes like any other.
+            Assert.Single(new[] { new CellInfoEx(404, 34, 1, 5, 20, MyNetType._5G) }.ToHashSet());
         }
 
         [Fact]
