@@ -88,7 +88,7 @@ namespace Mobile_Tower_CellID_Tracker
                         // Views may only be touched on the UI thread, so each poll is marshalled
                         // there.
                         RunOnUiThread(TrackFunction);
-                        Thread.Sleep(1000);
+                        Thread.Sleep(Global.Second);
                     }
                     else
                         Thread.Sleep(250);
@@ -149,10 +149,10 @@ namespace Mobile_Tower_CellID_Tracker
 
             if (network != null)
             {
-                // The operator 16 format has no dashes and puts mcc and mnc digits in front, for
+                // Jio's format has no dashes and puts mcc and mnc digits in front, for
                 // example "405861" + "0012345", so the cell part starts at index 6. Other formats
                 // take the text after the last dash.
-                i = network.Operator == 16 ? 6 : (cgi.LastIndexOf('-') + 1);
+                i = network.Operator == Operator.Jio ? 6 : (cgi.LastIndexOf('-') + 1);
                 // Leading zeros are trimmed, as they are on the entered ids, so "0012345" compares
                 // equal to "12345".
                 cid = cgi.Substring(i).TrimStart('0');

@@ -91,12 +91,11 @@ namespace Mobile_Tower_CellID_Tracker
             // the generic form below.
             if (NetworkManager.TryGetValueFromMccMnc(mcc, mnc, out var network))
             {
-                if (network.Operator == 2)
+                if (network.Operator == Operator.Airtel)
                     Cgi = GetCgi.Airtel(mcc, mnc, lac, cid, net);
-                else if (network.Operator == 16)
+                else if (network.Operator == Operator.Jio)
                     Cgi = GetCgi.Jio(mcc, mnc, cid, net);
-                else if (network.Operator == 4 || network.Operator == 13
-                    )
+                else if (network.Operator == Operator.Idea || network.Operator == Operator.Vodafone)
                     Cgi = GetCgi.IdeaVodafone(mcc, mnc, lac, cid, net);
             }
 

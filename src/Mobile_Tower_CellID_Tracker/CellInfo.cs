@@ -21,9 +21,9 @@ namespace Mobile_Tower_CellID_Tracker
 		/// </summary>
 		static Dictionary<int, string> Dict = new Dictionary<int, string>
 			{
-				{ OperatorKey(16), "{0}{1}{3:X7}" },
-				{ OperatorTypeKey(4, MyNetType._4G), "{0}-{1}-{2}-{4}{5}" },
-				{ OperatorTypeKey(13, MyNetType._4G), "{0}-{1}-{2}-{4}{5}" },
+				{ OperatorKey(Operator.Jio), "{0}{1}{3:X7}" },
+				{ OperatorTypeKey(Operator.Idea, MyNetType._4G), "{0}-{1}-{2}-{4}{5}" },
+				{ OperatorTypeKey(Operator.Vodafone, MyNetType._4G), "{0}-{1}-{2}-{4}{5}" },
 			};
 		static int OperatorKey(int @operator) => @operator * 10;
 		static int OperatorTypeKey(int @operator, MyNetType type) => @operator * 10 + (int)type;
@@ -39,7 +39,7 @@ namespace Mobile_Tower_CellID_Tracker
 
 			bool isvalid = NetworkManager.TryGetValueFromMccMnc(mcc, mnc, out var network);
 			// && binds first, so every 4G cell is split even if the operator lookup fails.
-			if (isvalid && network.Operator == 16 || net == MyNetType._4G)
+			if (isvalid && network.Operator == Operator.Jio || net == MyNetType._4G)
 			{
 				// e.g. cid 0x12345 gives hi 0x123, lo 0x45.
 				cell4_hi = cid >> 8;
