@@ -109,11 +109,11 @@ namespace Mobile_Tower_CellID_Tracker
                 Window.AddFlags(WindowManagerFlags.KeepScreenOn); // keep display on
                 Window.AddFlags(WindowManagerFlags.ShowWhenLocked); // allow showing when locked
 
-                _ = Route = true;
+                Route = true;
             }
             else
             {
-                _ = Route = false;
+                Route = false;
 
                 btnStartStop.Text = Start;
                 btnPauseResume.Text = Pause;

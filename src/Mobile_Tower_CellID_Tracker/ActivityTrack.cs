@@ -15,7 +15,7 @@ namespace Mobile_Tower_CellID_Tracker
     [Activity(Label = "Track Cell ID", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class ActivityTrack : Android.App.Activity
     {
-        #region Varibles
+        #region Variables
 
         Button btnStartStop;
         Button btnClear;
@@ -113,9 +113,7 @@ namespace Mobile_Tower_CellID_Tracker
                 if (string.IsNullOrEmpty(ci.Cgi) == false)
                 {
                     // On failure network stays null, and Match then uses "?" as the cell id.
-                    bool ret = NetworkManager.TryGetValueFromMccMnc(ci.Mcc, ci.Mnc, out Network network);
-
-                    txtNetwork.Text = ret == true ?
+                    txtNetwork.Text = NetworkManager.TryGetValueFromMccMnc(ci.Mcc, ci.Mnc, out Network network) ?
                         $"{network.Circle.CircleNameAndroid()}, {network.Operator.OperatorNameAndroid()}" :
                         $"Unknown Network '{ci.Mcc}-{ci.Mnc}'";
                     txtNetwork.SetBackgroundColor(Global.BlueColor);

@@ -97,8 +97,8 @@ namespace Mobile_Tower_CellID_Tracker
 
 						var cellIdentityNr = (CellIdentityNr)cellInfoNr.CellIdentity;
 						// An MCC or MNC string that is missing or unparsable becomes 0.
-						mcc = int.TryParse(cellIdentityNr.MccString, out var v01) ? v01 : 0;
-						mnc = int.TryParse(cellIdentityNr.MncString, out var v02) ? v02 : 0;
+						mcc = int.TryParse(cellIdentityNr.MccString, out var nrMcc) ? nrMcc : 0;
+						mnc = int.TryParse(cellIdentityNr.MncString, out var nrMnc) ? nrMnc : 0;
 						lac = cellIdentityNr.Tac;
 						cid = cellIdentityNr.Nci;
 						signal = cellInfoNr.CellSignalStrength.AsuLevel;
@@ -110,7 +110,7 @@ namespace Mobile_Tower_CellID_Tracker
 					}
 
 					// Cells whose area or cell id is zero or a max-value placeholder are dropped.
-					if (lac == 0 || lac == ushort.MaxValue || lac == int.MaxValue || lac == int.MaxValue)
+					if (lac == 0 || lac == ushort.MaxValue || lac == int.MaxValue)
 					{
 						continue;
 					}
